@@ -59,8 +59,7 @@ namespace MvaAppNetFrameworkShared.Services
         }
 
         /// <summary>
-        /// Recursive copy. The skip list applies only to the top-level files, because copySubdirs
-        /// calls CopyDirectory without passing extensionsToSkip on.
+        /// Recursive copy. The skip list applies to the files of every subfolder too.
         /// </summary>
         public void CopyDirectory(
             string sourcePath,
@@ -77,7 +76,7 @@ namespace MvaAppNetFrameworkShared.Services
 
             CreateDirectory(destinationPath);
             copyAllDirectoryFiles(sourceDirectory, destinationPath, extensionsToSkip);
-            copySubdirs(sourceDirectory, destinationPath);
+            copySubdirs(sourceDirectory, destinationPath, extensionsToSkip);
         }
 
         public void CopyFile(
@@ -197,11 +196,12 @@ namespace MvaAppNetFrameworkShared.Services
 
         private void copySubdirs(
             DirectoryInfo directory,
-            string destinationPath)
+            string destinationPath,
+            string[] extensionsToSkip)
         {
             foreach (DirectoryInfo subDirectory in directory.GetDirectories())
             {
-                CopyDirectory(subDirectory.FullName, Path.Combine(destinationPath, subDirectory.Name));
+                CopyDirectory(subDirectory.FullName, Path.Combine(destinationPath, subDirectory.Name), extensionsToSkip);
             }
         }
 

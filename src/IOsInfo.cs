@@ -1,0 +1,7 @@
+namespace MvaAppNetFrameworkShared.Services
+{
+    public interface IOsInfo
+    {
+        string UserName { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace MvaAppApiShared.Info
+{
+    public interface IMvaAppInfo
+    {
+        string ApplicationUserModelId { get; }
+
+        string ApplicationName { get; }
+    }
+}

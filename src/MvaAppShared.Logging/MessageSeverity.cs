@@ -1,0 +1,10 @@
+namespace MvaAppShared.Logging
+{
+    public enum MessageSeverity
+    {
+        Debug,
+        Warning,
+        Error,
+        Critical
+    }
+}

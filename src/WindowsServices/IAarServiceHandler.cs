@@ -1,0 +1,6 @@
+namespace MvaAppNetFrameworkShared.Services.WindowsServices
+{
+    public interface IAarServiceHandler : IWindowsServiceHandler
+    {
+    }
+}
