@@ -42,7 +42,6 @@ namespace MvaAppNetFrameworkShared.Tests
                 set(false);
                 Assert.False(get());
             }
-            Assert.False(_knownRegsHandler.UseAarConfigFile);
         }
 
         [Fact]

@@ -31,6 +31,11 @@ namespace MvaAppNetFrameworkShared.Tests
 
         static TestSandbox()
         {
+            // Emptying the registry store is safe only in that temporary HOME, under Mono.
+            if (Type.GetType("Mono.Runtime") == null || Path.GetFileName(_root) != "mva-app-net-framework-shared-tests")
+            {
+                throw new InvalidOperationException("Run the tests under Mono with tests/test.runsettings");
+            }
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(_root, "registry"));
             // The stand-in for reg.exe, from stubs/ beside tests/ (the tests run in tests/bin/<configuration>/net48).
             var stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs"));
@@ -77,19 +82,6 @@ namespace MvaAppNetFrameworkShared.Tests
         {
             Environment.CurrentDirectory = _previousDirectory;
             Directory.Delete(_directory, true);
-        }
-
-        private class TestApp : IMvaAppInfo
-        {
-            public TestApp(string applicationUserModelId, string applicationName)
-            {
-                ApplicationUserModelId = applicationUserModelId;
-                ApplicationName = applicationName;
-            }
-
-            public string ApplicationUserModelId { get; }
-
-            public string ApplicationName { get; }
         }
     }
 }
