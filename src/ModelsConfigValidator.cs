@@ -27,8 +27,7 @@ namespace MvaAppNetFrameworkShared.Services
         {
             logConfig(configs);
             // Order matters: the null Application check must pass before checks that read
-            // Application, and && stops at the first failure. An empty set throws in the language
-            // check, since First has no element.
+            // Application, and && stops at the first failure. An empty set passes every check.
             return validateForAppInfoNulls(configs, logError)
                 && validateAppsDuplication(configs, logError)
                 && validateAppsByModels(configs, logError)
@@ -116,7 +115,7 @@ namespace MvaAppNetFrameworkShared.Services
         private bool validateIfAppsDoNotUseMixedLanguages(IEnumerable<MvaAppConfiguration> configs, bool logError)
         {
             // The first config's culture is the reference; the rest are compared to it by LCID.
-            CultureInfo expectedCultureInfo = configs.First().Model.CultureInfo;
+            CultureInfo expectedCultureInfo = configs.FirstOrDefault()?.Model.CultureInfo;
             if (doesAnyConfigHaveUnexpectedCultureInfo(configs.Skip(1), expectedCultureInfo))
             {
                 if (logError) _loggerService.Log($"Missmatch in language found in configurations:{Environment.NewLine}{string.Join(Environment.NewLine, configs) }", MessageSeverity.Error);

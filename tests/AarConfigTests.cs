@@ -79,6 +79,7 @@ namespace MvaAppNetFrameworkShared.Tests
             var validator = new ModelsConfigValidator(this, new KeywordActivationModelHelper());
 
             Assert.True(validator.ValidateModelsConfiguration(new[] { config(FirstApp, "{guid-1}", "en-US"), config(SecondApp, "{guid-2}", "en-US") }));
+            Assert.True(validator.ValidateModelsConfiguration(new MvaAppConfiguration[0]));
             Assert.False(validator.ValidateModelsConfiguration(new[] { config(FirstApp, "{guid-1}", "en-US"), config(FirstApp, "{guid-2}", "en-US") }));
             Assert.False(validator.ValidateModelsConfiguration(new[] { config(FirstApp, "{guid-1}", "en-US"), config(SecondApp, "{guid-1}", "en-US") }));
             Assert.False(validator.ValidateModelsConfiguration(new[] { config(FirstApp, "{guid-1}", "en-US"), config(SecondApp, "{guid-2}", "en-US", "Hey, you") }));

@@ -44,6 +44,7 @@ namespace MvaAppNetFrameworkShared.Tests
 
             Assert.Equal(new[] { "MvaTestApps are configured to different languages" }, detector.GetErrors(context(false, "en-US", "de-DE")));
             Assert.Empty(detector.GetErrors(context(false, "en-US", "en-US")));
+            Assert.Empty(detector.GetErrors(context(false)));
             Assert.True(detector.ShouldBeOmmited(context(true, "en-US")));
         }
 

@@ -32,9 +32,8 @@ namespace MvaAppNetFrameworkShared.Services.Diagnose.ProblemDetectors
 		public override string[] GetErrors(ProblemDetectionContext context)
 		{
 			var appsConfiguration = context.AppConfigurationContext.AppsConfiguration;
-			// The first app's culture is the reference; First throws if AppsConfiguration is
-			// empty.
-			CultureInfo expectedLanguage = appsConfiguration.First().Model.CultureInfo;
+			// The first app's culture is the reference; an empty AppsConfiguration has no errors.
+			CultureInfo expectedLanguage = appsConfiguration.FirstOrDefault()?.Model.CultureInfo;
 
 			// A single mismatch yields one error message, not one per app.
 			if (!appsConfiguration.All(app => app.Model.CultureInfo.Equals(expectedLanguage)))
