@@ -9,7 +9,7 @@ namespace MvaAppNetFrameworkShared.Services
     /// </summary>
     public class KnownRegsHandler : IKnownRegsHandler
     {
-        private const string keyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System";
+        private const string _systemPoliciesPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System";
         private const string IntelKeywordDetectorAdapterPath = @"SOFTWARE\Intel\KeywordDetectorAdapter";
         private const string _voiceActivationPath = @"SOFTWARE\Microsoft\Speech_OneCore\Settings\VoiceActivation";
         private const string _oedParametersPath = @"SYSTEM\CurrentControlSet\Services\IntcOED\Parameters";
@@ -32,13 +32,13 @@ namespace MvaAppNetFrameworkShared.Services
                 // instead of failing the cast.
                 if (_registryService.GetKeyValueType(
                        RegistryHive.LocalMachine,
-                       keyPath,
+                       _systemPoliciesPath,
                        _enableLuaValueName) != RegistryValueKind.DWord)
                 {
                     return false;
                 }
 
-                var currentEnableLuaRegValue = _registryService.GetValue(RegistryHive.LocalMachine, keyPath, _enableLuaValueName) as int?;
+                var currentEnableLuaRegValue = _registryService.GetValue(RegistryHive.LocalMachine, _systemPoliciesPath, _enableLuaValueName) as int?;
                 if (currentEnableLuaRegValue == null)
                 {
                     return false;
@@ -49,16 +49,16 @@ namespace MvaAppNetFrameworkShared.Services
             set
             {
                 logDebug($"change EnableLUA value to {value} started");
-                if (!_registryService.KeyExists(RegistryHive.LocalMachine, keyPath))
+                if (!_registryService.KeyExists(RegistryHive.LocalMachine, _systemPoliciesPath))
                 {
                     // Writing under HKLM needs administrator rights; without them the create or
                     // set call fails.
-                    _registryService.CreateKey(RegistryHive.LocalMachine, keyPath);
+                    _registryService.CreateKey(RegistryHive.LocalMachine, _systemPoliciesPath);
                 }
 
                 _registryService.SetValue(
                     RegistryHive.LocalMachine,
-                    keyPath,
+                    _systemPoliciesPath,
                     _enableLuaValueName,
                     value ? 1 : 0,
                     RegistryValueKind.DWord);
@@ -132,17 +132,17 @@ namespace MvaAppNetFrameworkShared.Services
                     return false;
                 }
 
-                var currentEnableLuaRegValue = _registryService.GetValue(
+                var currentUseAarConfigFileRegValue = _registryService.GetValue(
                     RegistryHive.CurrentUser,
                     _voiceActivationPath,
                     _useAarConfigFileValueName) as int?;
 
-                if (currentEnableLuaRegValue == null)
+                if (currentUseAarConfigFileRegValue == null)
                 {
                     return false;
                 }
 
-                return currentEnableLuaRegValue == 1;
+                return currentUseAarConfigFileRegValue == 1;
             }
             set
             {
