@@ -44,12 +44,12 @@ namespace MvaAppNetFrameworkShared.Services.Diagnose.DumpCollectors
 			var files = _fileService.GetFiles(_infDirectory);
 			// The match ignores case and is a substring test, so names such as setupapi.dev.log
 			// and rotated setupapi.dev.*.log files both match.
-			return	files.Where(x => x.ToLower().Contains("setupapi.dev.")).ToArray();
+			return files.Where(x => x.ToLower().Contains("setupapi.dev.")).ToArray();
 		}
 
 		private void copyLogFiles(string dumpsTemporaryPath, string[] logFiles)
 		{
-			string destinationDirectory= getDesinationDirectoryPath(dumpsTemporaryPath);
+			string destinationDirectory = getDestinationDirectoryPath(dumpsTemporaryPath);
 			_fileService.CreateDirectory(destinationDirectory);
 			foreach (var logFile in logFiles)
 			{
@@ -59,7 +59,7 @@ namespace MvaAppNetFrameworkShared.Services.Diagnose.DumpCollectors
 
 		private string _infDirectory => "C:\\Windows\\INF";
 
-		private string getDesinationDirectoryPath(string dumpsTemporaryPath)
+		private string getDestinationDirectoryPath(string dumpsTemporaryPath)
 		{
 			return Path.Combine(dumpsTemporaryPath, "Drivers installation logs");
 		}
