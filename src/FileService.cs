@@ -24,7 +24,7 @@ namespace MvaAppNetFrameworkShared.Services
             string filePath,
             IEnumerable<string> lines)
         {
-            System.IO.File.AppendAllLines(filePath, lines);
+            File.AppendAllLines(filePath, lines);
         }
 
         public void AppendLine(
@@ -32,7 +32,7 @@ namespace MvaAppNetFrameworkShared.Services
             string text)
         {
             // Despite its name, this adds no newline; the caller must include one in text.
-            System.IO.File.AppendAllText(filePath, text);
+            File.AppendAllText(filePath, text);
         }
 
         public void CreateDirectory(string directoryPath)
