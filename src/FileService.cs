@@ -126,9 +126,9 @@ namespace MvaAppNetFrameworkShared.Services
             return File.Exists(filePath);
         }
 
-        public string[] GetDirectories(string filePath)
+        public string[] GetDirectories(string directoryPath)
         {
-            return Directory.GetDirectories(filePath);
+            return Directory.GetDirectories(directoryPath);
         }
 
         public string[] GetFiles(string directoryPath)

@@ -23,7 +23,7 @@ namespace MvaAppNetFrameworkShared.Services
 
         bool FileExists(string filePath);
 
-        string[] GetDirectories(string filePath);
+        string[] GetDirectories(string directoryPath);
 
         string[] GetFiles(string directoryPath);
 
