@@ -26,7 +26,7 @@ namespace MvaAppNetFrameworkShared.Services
         /// </summary>
         public IEnumerable<KeywordActivationModel> GetSupportedModels()
         {
-            var configurations = new List<KeywordActivationModel>();
+            var supportedModels = new List<KeywordActivationModel>();
             var vaLocaleMapSubKey = getVaLocaleMapPath();
             var subKeys = getVaLocaleSubkeys(vaLocaleMapSubKey);
             foreach (var subkey in subKeys)
@@ -36,7 +36,7 @@ namespace MvaAppNetFrameworkShared.Services
                 var vaEventIds = getVAEventIDs(vaLocaleMapSubKey, subkey);
                 foreach (var vaEventId in vaEventIds)
                 {
-                    configurations.Add(new KeywordActivationModel
+                    supportedModels.Add(new KeywordActivationModel
                     {
                         CultureInfo = new CultureInfo(subkey),
                         Guid = vaEventId,
@@ -45,7 +45,7 @@ namespace MvaAppNetFrameworkShared.Services
                 }
             }
 
-            return configurations;
+            return supportedModels;
         }
 
         /// <summary>
