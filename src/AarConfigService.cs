@@ -4,6 +4,7 @@ using MvaAppApiShared.Settings;
 using MvaAppShared.Logging;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace MvaAppNetFrameworkShared.Services
@@ -148,7 +149,7 @@ namespace MvaAppNetFrameworkShared.Services
             {
                 DisplayName = lineData[0],
                 Guid = lineData[1],
-                CultureInfo = new System.Globalization.CultureInfo(int.Parse(lineData[2]), false)
+                CultureInfo = new CultureInfo(int.Parse(lineData[2]), false)
             };
 
             // Field 3 must match the AUMID of a known app; the fifth field is never read.
