@@ -36,8 +36,7 @@ namespace MvaAppNetFrameworkShared.Services.Diagnose.DumpCollectors
 				foreach (string sourceDirectory in intelMvaExtensionDirectories)
 				{
 					// Each folder keeps its own DriverStore name under "IntelMvaExtension", so
-					// several installed versions do not overwrite each other; ".dll" is passed to
-					// CopyDirectory as its third argument.
+					// several installed versions do not overwrite each other; .dll files are skipped.
 					_fileService.CopyDirectory(sourceDirectory, getOutputDirectory(dumpsTemporaryPath, sourceDirectory), new[] { ".dll" });
 				}
 			});
